@@ -19,14 +19,14 @@ public class BusOffRoad : MonoBehaviour
 
     IEnumerator CheckOffRoad()
     {
-        // The angle is read only once per check; the confirming test after the wait compares this
-        // same stored value, so a tilt seen here always ends in OffRoad.
+        // The angle is read again after the wait, so only a tilt that lasts ends in OffRoad.
         busAngle = transform.eulerAngles;
         // Euler angles run 0 to 360, so 0 to 180 is a tilt one way and 180 to 360 the other; with
         // offRoadAngle 30, z 40 or z 320 counts as tilted.
         if (busAngle.z > offRoadAngle && busAngle.z <= 180f)
         {
             yield return new WaitForSeconds(secondsToFail);
+            busAngle = transform.eulerAngles;
             if (busAngle.z > offRoadAngle && busAngle.z <= 180f)
             {
                 OffRoad();
@@ -39,6 +39,7 @@ public class BusOffRoad : MonoBehaviour
         else if (busAngle.z < (360f - offRoadAngle) && busAngle.z > 180f)
         {
             yield return new WaitForSeconds(secondsToFail);
+            busAngle = transform.eulerAngles;
             if (busAngle.z < (360f - offRoadAngle) && busAngle.z > 180f)
             {
                 OffRoad();
@@ -51,6 +52,7 @@ public class BusOffRoad : MonoBehaviour
         else if (busAngle.x > offRoadAngle && busAngle.x <= 180f)
         {
             yield return new WaitForSeconds(secondsToFail);
+            busAngle = transform.eulerAngles;
             if (busAngle.x > offRoadAngle && busAngle.x <= 180f)
             {
                 OffRoad();
@@ -63,6 +65,7 @@ public class BusOffRoad : MonoBehaviour
         else if (busAngle.x < (360f - offRoadAngle) && busAngle.x > 180f)
         {
             yield return new WaitForSeconds(secondsToFail);
+            busAngle = transform.eulerAngles;
             if (busAngle.x < (360f - offRoadAngle) && busAngle.x > 180f)
             {
                 OffRoad();

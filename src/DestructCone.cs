@@ -29,11 +29,11 @@ public class DestructCone : Destructible
 
     public override void OnCollisionEnter(Collision coll)
     {
+        // Checked before the base call marks the cone destroyed.
+        bool hideIcon = coll.gameObject.tag == "Car_Coll" && !destroyed;
         base.OnCollisionEnter(coll);
 
-        // Runs after the base call has already set destroyed, so this block only runs when the
-        // base did not mark it.
-        if (coll.gameObject.tag == "Car_Coll" && !destroyed)
+        if (hideIcon)
         {
             warningIcon.DOKill();
             ResetIcon();

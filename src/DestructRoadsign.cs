@@ -17,16 +17,15 @@ public class DestructRoadsign : Destructible
     public override void Start()
     {
         base.Start();
-        if (lightObject != null)
-        {
-            lightObject.SetActive(lightActive);
-        }
-
-        // The child light is found after SetActive above, so a light found this way keeps its
-        // scene state.
+        // The child light is found first, so lightActive applies to it too.
         if (lightObject == null && transform.childCount > 0 && transform.GetChild(0).childCount > 0)
         {
             lightObject = transform.GetChild(0).GetChild(0).gameObject;
+        }
+
+        if (lightObject != null)
+        {
+            lightObject.SetActive(lightActive);
         }
     }
 

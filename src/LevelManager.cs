@@ -3,7 +3,6 @@ using WelbeVel.Serialize;
 using WelbeVel;
 using System.Collections.Generic;
 using GooglePlayGames;
-using GooglePlayGames.BasicApi;
 using System;
 
 public class LevelManager : Singleton<LevelManager>

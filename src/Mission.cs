@@ -1,4 +1,3 @@
-using CnControls;
 using System;
 using UnityEngine;
 using WelbeVel;

@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace WelbeVel
+{
+    public class AudioManager : Singleton<AudioManager>
+    {
+        public enum AudioType { FX, Music }
+
+        public AudioSource musicAudioSource;
+        public AudioSource fxAudioSource;
+
+        public void PlayOneShot(AudioClip clip, float volume = 1f, AudioType type = AudioType.FX)
+        {
+            if (clip == null)
+                return;
+            AudioSource source = type == AudioType.Music ? musicAudioSource : fxAudioSource;
+            source.PlayOneShot(clip, volume);
+        }
+
+        public void PlayMusic(AudioClip clip)
+        {
+            musicAudioSource.clip = clip;
+            musicAudioSource.Play();
+        }
+
+        public void StopMusic()
+        {
+            musicAudioSource.Stop();
+        }
+    }
+}

@@ -1,0 +1,46 @@
+// Stand-ins for the vehicle kit's BikeControl and BikeCamera (not the project's code): small working
+// replacements that drive a Rigidbody and follow a target.
+using System;
+using UnityEngine;
+
+public class BikeControl : MonoBehaviour
+{
+    public float accelFwd;
+    public bool brake;
+    public float steer;
+    public float steerAmount;
+    public bool crash;
+    public float maxSpeed = 10f;
+    public float turnSpeed = 60f;
+
+    // Turns by steerAmount while moving, then sets the body's velocity along forward (zero on brake).
+    void Update()
+    {
+        float dt = Time.deltaTime;
+        steer += (steerAmount - steer) * Mathf.Clamp01(5f * dt);
+        var e = transform.eulerAngles;
+        transform.eulerAngles = new Vector3(e.x, e.y + steerAmount * turnSpeed * accelFwd * dt, e.z);
+        var body = GetComponent<Rigidbody>();
+        if (body != null)
+            body.velocity = brake ? Vector3.zero : transform.forward * (accelFwd * maxSpeed);
+    }
+}
+
+public class BikeCamera : MonoBehaviour
+{
+    static readonly float[] distance = { 8f, 4f, 14f }, height = { 3f, 2f, 6f };
+    public Transform target;
+    public int view;
+
+    public void CameraSwitch() => view = (view + 1) % 3;
+
+    // Behind and above the target by its yaw, looking at it.
+    void Update()
+    {
+        if (target == null)
+            return;
+        float yaw = target.eulerAngles.y * Mathf.Deg2Rad;
+        transform.position = target.position + new Vector3(-MathF.Sin(yaw) * distance[view], height[view], -MathF.Cos(yaw) * distance[view]);
+        transform.LookAt(target.position);
+    }
+}
