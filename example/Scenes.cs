@@ -138,6 +138,9 @@ public static class Scenes
         var offRoad = go.AddComponent<OffRoad>();
         go.AddComponent<HoverOver>().onHoverOut.AddListener(offRoad.OnOffRoad);
         Box(Make("Body", go, tag: "Car_Coll"), new Vector3(2.2f, 0.6f, length + 0.2f));
+        var wheel = Make("Wheel", go, 1f, 0, 1f).AddComponent<FollowWheelRotation>();
+        wheel.target = Make("WheelCollider", go, 1f, -0.2f, 1f).transform;
+        wheel.suspensionReference = go.transform;
         var car = go.AddComponent<T>();
         car.gameOverHitSound = new AudioClip("crash");
         return car;

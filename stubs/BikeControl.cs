@@ -13,16 +13,29 @@ public class BikeControl : MonoBehaviour
     public float maxSpeed = 10f;
     public float turnSpeed = 60f;
 
-    // Turns by steerAmount while moving, then sets the body's velocity along forward (zero on brake).
+    public float coastDeceleration = 5f;
+
+    // The pedal sets the speed along forward; released, the vehicle rolls on and slows down; the
+    // brake stops it. It turns by steerAmount as fast as it moves.
     void Update()
     {
         float dt = Time.deltaTime;
         steer += (steerAmount - steer) * Mathf.Clamp01(5f * dt);
-        var e = transform.eulerAngles;
-        transform.eulerAngles = new Vector3(e.x, e.y + steerAmount * turnSpeed * accelFwd * dt, e.z);
         var body = GetComponent<Rigidbody>();
-        if (body != null)
-            body.velocity = brake ? Vector3.zero : transform.forward * (accelFwd * maxSpeed);
+        if (body == null)
+            return;
+        var forward = transform.forward;
+        float speed = body.velocity.x * forward.x + body.velocity.y * forward.y + body.velocity.z * forward.z;
+        float pedal = accelFwd * maxSpeed;
+        if (brake)
+            speed = 0f;
+        else if (Math.Abs(pedal) >= Math.Abs(speed) || pedal * speed < 0f)
+            speed = pedal;
+        else
+            speed -= Math.Sign(speed) * Math.Min(Math.Abs(speed) - Math.Abs(pedal), coastDeceleration * dt);
+        var e = transform.eulerAngles;
+        transform.eulerAngles = new Vector3(e.x, e.y + steerAmount * turnSpeed * speed / maxSpeed * dt, e.z);
+        body.velocity = transform.forward * speed;
     }
 }
 
