@@ -33,26 +33,6 @@ public class BusParkTimer : ParkTimer
         }
     }
 
-    protected virtual void PlayFadeEffect()
-    {
-        // The last sprite is kept for completion; counting only uses indices up to Length - 2.
-        image.sprite = timeSprites[timeSprites.Length-1];
-        tweens[0] = image.DOFade(0f, 0.5f);
-        tweens[1] = image.transform.DOScale(1.5f, 0.5f)
-            .OnComplete(() =>
-            {
-                gameObject.SetActive(false);
-                image.color = Color.white;
-                transform.localScale = oldScale;
-                isCounting = false;
-                count = 0;
-                image.sprite = timeSprites[0];
-            });
-
-        AudioManager.instance.PlayOneShot(completeSound, 1f, AudioManager.AudioType.FX);
-        if (onComplete != null)
-            onComplete();
-    }
     protected virtual void Counter()
     {
         var busStop = (BusStop) GameManager.instance.currentMissions.currentParkSpot;

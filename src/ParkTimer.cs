@@ -70,13 +70,13 @@ namespace WelbeVel
 
             isCounting = false;
             timed = false;
-            Finish();
+            PlayFadeEffect();
         }
 
-        // The same fade as BusParkTimer.PlayFadeEffect.
-        void Finish()
+        protected virtual void PlayFadeEffect()
         {
-            image.sprite = timeSprites[timeSprites.Length - 1];
+            // The last sprite is kept for completion; counting only uses indices up to Length - 2.
+            image.sprite = timeSprites[timeSprites.Length-1];
             tweens[0] = image.DOFade(0f, 0.5f);
             tweens[1] = image.transform.DOScale(1.5f, 0.5f)
                 .OnComplete(() =>

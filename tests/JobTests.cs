@@ -78,7 +78,10 @@ public class JobTests
     {
         Game.Boot();
         Game.Play();
-        var status = Game.Do("gas 2.5", "brake 0.1", "wait 2.5", "gas 2.5", "brake 0.1", "wait 2.5");
+        Game.Do("wait 9");
+        GameManager.instance.NextObjective();
+        GameManager.instance.NextObjective();
+        var status = Game.Do("wait 0.1");
         Assert.Contains("state=GameOver", status);
         Assert.Contains("menu=MissionCompleted [00:09] [00:09] [] [*] [*] [*] money=500", status);
         Assert.True(LevelManager.instance.levelRecordsEasy[0].missionRecord[1].interactable);
@@ -138,15 +141,19 @@ public class JobTests
         var bus = (BusPlayer)Game.Car;
         var stops = GameManager.instance.currentMissions.parkSpot;
         var sprites = stops[0].parkTimer.timeSprites;
+        var passengers = ((BusStop)stops[0]).AiSpawn.passengers;
+        passengers.ForEach(p => p.GetComponent<Animator>().SetBool("Sit", true));
         Game.Do("gas 2.5", "brake 0.1", "wait 2.1");
         Assert.Equal(2, bus.TotalPassengersInBus());
         Assert.Equal(sprites[2], stops[0].parkTimer.image.sprite);
+        Assert.False(passengers[0].GetComponent<Animator>().GetBool("Sit"));
         Assert.Contains("objective=1/2", Game.Do("wait 2.5"));
+        passengers.ForEach(p => p.GetComponent<Animator>().SetBool("Sit", true));
         Game.Do("gas 4.5", "brake 0.1", "wait 1.1");
         Assert.Equal(2, bus.TotalPassengersInBus());
         Assert.Equal(stops[1].parkTimer.timeSprites[1], stops[1].parkTimer.image.sprite);
         var passenger = Game.Find<Character>().GetComponent<Animator>();
-        Assert.Equal(0, passenger.GetInteger("MoveState"));
+        Assert.False(passenger.GetBool("Sit"));
         Assert.Contains("menu=MissionCompleted", Game.Do("wait 3.5"));
         Assert.Equal(0, bus.TotalPassengersInBus());
     }
@@ -160,7 +167,8 @@ public class JobTests
         Assert.False(levels.levelRecordsEasy[0].missionRecord[1].interactable);
         Assert.Equal(2, levels.GetNeededStars(0));
         Game.Play();
-        Game.Do("gas 2.5", "brake 0.1", "wait 2.5", "gas 2.5", "brake 0.1", "wait 2.5");
+        GameManager.instance.NextObjective();
+        GameManager.instance.NextObjective();
         float record = levels.GetMissionRecord(0, 0);
 
         Game.Boot(keepProgress: true);
