@@ -40,7 +40,6 @@ public struct Vector3
 public struct Quaternion
 {
     Vector3 euler;
-    public static Quaternion identity => new Quaternion();
     public Vector3 eulerAngles => euler;
 
     public static Quaternion Euler(float x, float y, float z) => new Quaternion { euler = new Vector3(Wrap(x), Wrap(y), Wrap(z)) };
