@@ -11,8 +11,6 @@ namespace WelbeVel
 
         public void PlayOneShot(AudioClip clip, float volume = 1f, AudioType type = AudioType.FX)
         {
-            if (clip == null)
-                return;
             AudioSource source = type == AudioType.Music ? musicAudioSource : fxAudioSource;
             source.PlayOneShot(clip, volume);
         }

@@ -31,10 +31,7 @@ namespace WelbeVel
         public void CloseAllMenus()
         {
             foreach (Menu menu in menus)
-            {
-                if (menu.menu != null)
-                    menu.menu.SetActive(false);
-            }
+                menu.menu.SetActive(false);
         }
     }
 }
