@@ -43,9 +43,8 @@ public class BusParkTimer : ParkTimer
         switch (busPlayer.busState)
         {
             case BusPlayer.BusState.LoadPassengers:
-                // With total 5, counts 0 to 4 give fill 0, 0.25, 0.5, 0.75, 1; total 1 divides by
-                // zero.
-                fillAmount = (float)count / (busStop.AiSpawn.total - 1);
+                // With total 5, counts 0 to 4 give fill 0, 0.25, 0.5, 0.75, 1; total 1 gives fill 1.
+                fillAmount = busStop.AiSpawn.total > 1 ? (float)count / (busStop.AiSpawn.total - 1) : 1f;
                 spritesIndex = Mathf.RoundToInt(fillAmount * (timeSprites.Length - 2));
                 // Count is read before it is incremented, so the first passenger shows fill 0.
                 count++;

@@ -94,14 +94,14 @@ public class CarPlayer : MonoBehaviour
 
     public virtual void Steer(float acceleration)
     {
-        bikeControl.steer += acceleration * Time.deltaTime;
-        // Only steerAmount is clamped; steer keeps accumulating.
+        bikeControl.steer = Mathf.Clamp(bikeControl.steer + acceleration * Time.deltaTime, -1f, 1f);
         if (bikeControl.steer >= 0f) bikeControl.steerAmount = Mathf.Clamp(bikeControl.steer, 0f, 1f);
         else bikeControl.steerAmount = Mathf.Clamp(bikeControl.steer, -1f, 0f);
     }
 
     public virtual void ResetSteer()
     {
+        bikeControl.steer = 0f;
         bikeControl.steerAmount = 0f;
     }
 

@@ -20,7 +20,6 @@ public class BikeControl : MonoBehaviour
     void Update()
     {
         float dt = Time.deltaTime;
-        steer += (steerAmount - steer) * Mathf.Clamp01(5f * dt);
         var body = GetComponent<Rigidbody>();
         if (body == null)
             return;

@@ -55,6 +55,10 @@ public class JobTests
         Assert.True(position.x > 1f);
         Game.Do("reverse 1");
         Assert.True(Game.Car.transform.position.z < position.z);
+        Game.Do("gas 1", "steer 1 1");
+        float yaw = Game.Car.transform.eulerAngles.y;
+        Game.Do("steer -1 0.5");
+        Assert.True(Game.Car.transform.eulerAngles.y < yaw);
         Game.Do("camera");
         Assert.Equal(1, Camera.main.GetComponent<BikeCamera>().view);
     }
@@ -156,6 +160,18 @@ public class JobTests
         Assert.False(passenger.GetBool("Sit"));
         Assert.Contains("menu=MissionCompleted", Game.Do("wait 3.5"));
         Assert.Equal(0, bus.TotalPassengersInBus());
+    }
+
+    [Fact]
+    public void A_lone_passenger_fills_the_stop_timer_as_he_boards()
+    {
+        Game.Boot();
+        LevelManager.instance.levelRecordsEasy[0].missionRecord[1].interactable = true;
+        Game.Play("0 1");
+        var stop = (BusStop)GameManager.instance.currentMissions.parkSpot[0];
+        stop.AiSpawn.total = 1;
+        stop.AiSpawn.passengers.RemoveRange(1, 2);
+        Assert.Contains("objective=1/2", Game.Do("gas 2.5", "brake 0.1", "wait 3"));
     }
 
     [Fact]
