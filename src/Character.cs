@@ -7,7 +7,7 @@ public class Character : MonoBehaviour
 
     public enum MoveState { Walking, Running };
 
-    MoveState currentMovestate;
+    MoveState currentMoveState;
 
     private Animator anim;
 
@@ -30,9 +30,9 @@ public class Character : MonoBehaviour
         // Any move state change cancels sitting first.
         anim.SetBool("Sit", false);
 
-        currentMovestate = state;
+        currentMoveState = state;
 
-        switch (currentMovestate)
+        switch (currentMoveState)
         {
             case MoveState.Walking:
                 anim.SetInteger("MoveState", 0);
