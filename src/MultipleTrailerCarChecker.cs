@@ -18,10 +18,10 @@ public class MultipleTrailerCarChecker : MonoBehaviour
     IEnumerator CheckCars()
     {
         yield return new WaitForSeconds(secondsToFail);
-        if (AreCarsAttached())
+        if (AreAllCarsDetached())
         {
             yield return new WaitForSeconds(secondsToFail);
-            if (AreCarsAttached())
+            if (AreAllCarsDetached())
             {
                 NoCarsLeft();
             }
@@ -36,19 +36,19 @@ public class MultipleTrailerCarChecker : MonoBehaviour
         }
     }
 
-    bool AreCarsAttached()
+    bool AreAllCarsDetached()
     {
         // True only when every checker reports no attached cars.
-        bool tempBool = true;
+        bool allDetached = true;
         foreach (var checker in carCheckers)
         {
             if (checker.HasAttachedCars())
             {
-                tempBool = false;
+                allDetached = false;
             }
         }
 
-        return tempBool;
+        return allDetached;
     }
 
     void NoCarsLeft()
