@@ -10,7 +10,7 @@ using WelbeVel;
 public class BusParkTimer : ParkTimer
 {
     protected BusPlayer busPlayer;
-    protected int oldspritesIndex;
+    protected int oldSpritesIndex;
     public bool countPassengers;
 
     public override void StartTimer()
@@ -75,10 +75,10 @@ public class BusParkTimer : ParkTimer
         }
 
         // Tick plays only when the shown sprite actually changes.
-        if (oldspritesIndex != spritesIndex)
+        if (oldSpritesIndex != spritesIndex)
         {
             AudioManager.instance.PlayOneShot(tickSound, 1f, AudioManager.AudioType.FX);
         }
-        oldspritesIndex = spritesIndex;
+        oldSpritesIndex = spritesIndex;
     }
 }

@@ -55,7 +55,7 @@ public class Initialization : MonoBehaviour
 
 	void Begin_LoadScene()
 	{
-		//Handle any aothentications here
+		//Handle any authentications here
 		if(!AchievementsManager.instance.AchievementsDisabled)
 		{
 			GooglePlayGames.PlayGamesPlatform.Activate();

@@ -6,13 +6,13 @@ using UnityEngine;
 public class ParkHitBox : MonoBehaviour
 {
 
-    public bool isTriggerd { get; set; }
+    public bool isTriggered { get; set; }
 
     void OnTriggerEnter(Collider other)
     {
         if (other.tag == "Car" || other.tag == "Trailer")
         {
-            isTriggerd = true;
+            isTriggered = true;
         }
     }
 
@@ -21,7 +21,7 @@ public class ParkHitBox : MonoBehaviour
         // Stay re-sets the flag, restoring it after another collider's exit cleared it.
         if (other.tag == "Car" || other.tag == "Trailer")
         {
-            isTriggerd = true;
+            isTriggered = true;
         }
     }
 
@@ -29,14 +29,14 @@ public class ParkHitBox : MonoBehaviour
     {
         if (other.tag == "Car" || other.tag == "Trailer")
         {
-            isTriggerd = false;
+            isTriggered = false;
         }
     }
 
     void OnDisable()
     {
         // Cleared on disable since no exit event arrives for a disabled trigger.
-        isTriggerd = false;
+        isTriggered = false;
     }
 
 }

@@ -22,7 +22,7 @@ namespace WelbeVel
             bool allTriggered = hitBoxes.Length > 0;
             foreach (ParkHitBox hitBox in hitBoxes)
             {
-                if (!hitBox.isTriggerd)
+                if (!hitBox.isTriggered)
                     allTriggered = false;
             }
 
