@@ -35,7 +35,7 @@ public class BusParkTimer : ParkTimer
 
     protected virtual void Counter()
     {
-        var busStop = (BusStop) GameManager.instance.currentMissions.currentParkSpot;
+        var busStop = (BusStop) GameManager.instance.currentMission.currentParkSpot;
        
         float fillAmount = 0f;
         int spritesIndex = 0;

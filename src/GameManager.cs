@@ -62,7 +62,7 @@ public class GameManager : MonoBehaviour {
 		get{ return _currentCar; }
 	}
 
-	public Mission currentMissions{ get; set; }
+	public Mission currentMission{ get; set; }
 
 	public StateMachine<GameState> state {get; private set;}
 	GameHud gameHud;
@@ -94,13 +94,13 @@ public class GameManager : MonoBehaviour {
 
 		// SpawnPlayer runs before the HUD timer setup and the first state, whose Begin handler
 		// uses currentCar.
-		currentMissions.SpawnPlayer ();
+		currentMission.SpawnPlayer ();
 
 		camFx = Camera.main.GetComponent<CameraFilterPack_TV_VHS>();
 		camFx.enabled = false;
 
-		gameHud.timerUI.time = currentMissions.missionTime;
-		gameHud.timerUI.recordTime = currentMissions.recordTime;
+		gameHud.timerUI.time = currentMission.missionTime;
+		gameHud.timerUI.recordTime = currentMission.recordTime;
 		gameHud.timerUI.onComplete = () => {
 			GameOver(GameOverType.OutOfTime);
 		};
@@ -111,19 +111,19 @@ public class GameManager : MonoBehaviour {
 	public void CreateMission()
 	{
 		// Only one mission instance is kept; an earlier one is destroyed before a new one is made.
-		if(currentMissions != null)
-			Destroy(currentMissions.gameObject);
+		if(currentMission != null)
+			Destroy(currentMission.gameObject);
 
-		currentMissions = (Instantiate(LevelManager.instance.GetMission()) as Mission);
+		currentMission = Instantiate(LevelManager.instance.GetMission());
 
-		currentMissions.gameObject.SetActive(true);
+		currentMission.gameObject.SetActive(true);
 
-		currentMissions.StartMission ();
+		currentMission.StartMission ();
 	}
 
 	public void NextObjective()
 	{
-		if(currentMissions.ActivateNextParkSpot())
+		if(currentMission.ActivateNextParkSpot())
 			GameFinish();
 	}
 
@@ -210,7 +210,7 @@ public class GameManager : MonoBehaviour {
 
 		// Rewind stops either after rewindtime real seconds or once the rewound timer is within
 		// one second of the full missionTime.
-		if(gameHud.timerUI.time >= currentMissions.missionTime - 1 || rewindCounter < 0)
+		if(gameHud.timerUI.time >= currentMission.missionTime - 1 || rewindCounter < 0)
 		{
             // Rewind returns through GameStartUp, so the countdown runs again before control is
             // given back.
@@ -283,7 +283,7 @@ public class GameManager : MonoBehaviour {
 
 		// Elapsed time, since the timer counts down from missionTime; 60 s mission with 42 s left
 		// records 18 s.
-		float recordTime = currentMissions.missionTime - GameHud.instance.timerUI.time;
+		float recordTime = currentMission.missionTime - GameHud.instance.timerUI.time;
 
 		LevelManager.instance.CompleteMission (recordTime, GameHud.instance.timerUI.time, LevelManager.instance.difficulty);
 
@@ -311,11 +311,11 @@ public class GameManager : MonoBehaviour {
 		// Stars scale with the time left against the mission's recordTime and are not clamped
 		// here: 10 s left of a 20 s recordTime gives round(1.5) = 2, while 30 s left gives 5;
 		// LevelManager clamps its own copy to 0..3.
-		int starsCount = Mathf.RoundToInt((GameHud.instance.timerUI.time / currentMissions.recordTime) * 3f);
+		int starsCount = Mathf.RoundToInt((GameHud.instance.timerUI.time / currentMission.recordTime) * 3f);
 
 		missionCompletedMenu.SetStars (starsCount);
 
-		GameData.instance.AddMoney (currentMissions.reward);
+		GameData.instance.AddMoney (currentMission.reward);
 		
 		AudioManager.instance.PlayOneShot(missionfinishSounds);
 
@@ -324,9 +324,9 @@ public class GameManager : MonoBehaviour {
 
     public void RewardVideo()
     {
-        GameData.instance.AddMoney(currentMissions.reward);
+        GameData.instance.AddMoney(currentMission.reward);
         MissionCompletedMenu missionCompletedMenu = MenuManager.instance.menus[GameFinishMenuName].menu.GetComponent<MissionCompletedMenu>();
-        missionCompletedMenu.CountAdAnim((int)(currentMissions.reward * 1.5f));
+        missionCompletedMenu.CountAdAnim((int)(currentMission.reward * 1.5f));
     }
 
 }

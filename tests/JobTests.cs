@@ -24,7 +24,7 @@ public class JobTests
         Game.Boot();
         Assert.StartsWith("locked", Game.Do("play 0 1"));
         Assert.StartsWith("scene=Game state=GameStartUp countdown=3 timer=01:00 objective=0/2 health=20.0 car=0.0,0.0", Game.Do("play 0 0"));
-        Assert.Equal("Parking(Clone)", GameManager.instance.currentMissions.name);
+        Assert.Equal("Parking(Clone)", GameManager.instance.currentMission.name);
         Assert.IsType<BusPlayer>(Game.Car);
         Assert.Equal(Game.Car.transform, Camera.main.GetComponent<BikeCamera>().target);
         Assert.Equal(30f, GameHud.instance.timerUI.recordTime);
@@ -68,7 +68,7 @@ public class JobTests
     {
         Game.Boot();
         Game.Play();
-        var mission = GameManager.instance.currentMissions;
+        var mission = GameManager.instance.currentMission;
         Game.Do("gas 2.5", "brake 0.1", "wait 1.1");
         Assert.Equal(mission.parkSpot[0].parkTimer.timeSprites[2], mission.parkSpot[0].parkTimer.image.sprite);
         Assert.Contains("objective=1/2", Game.Do("wait 1.5"));
@@ -90,7 +90,7 @@ public class JobTests
         Assert.Contains("menu=MissionCompleted [00:09] [00:09] [] [*] [*] [*] money=500", status);
         Assert.True(LevelManager.instance.levelRecordsEasy[0].missionRecord[1].interactable);
         Game.Do("tap Next");
-        Assert.Equal("BusRoute(Clone)", GameManager.instance.currentMissions.name);
+        Assert.Equal("BusRoute(Clone)", GameManager.instance.currentMission.name);
     }
 
     [Fact]
@@ -143,7 +143,7 @@ public class JobTests
         LevelManager.instance.levelRecordsEasy[0].missionRecord[1].interactable = true;
         Game.Play("0 1");
         var bus = (BusPlayer)Game.Car;
-        var stops = GameManager.instance.currentMissions.parkSpot;
+        var stops = GameManager.instance.currentMission.parkSpot;
         var sprites = stops[0].parkTimer.timeSprites;
         var passengers = ((BusStop)stops[0]).AiSpawn.passengers;
         passengers.ForEach(p => p.GetComponent<Animator>().SetBool("Sit", true));
@@ -168,7 +168,7 @@ public class JobTests
         Game.Boot();
         LevelManager.instance.levelRecordsEasy[0].missionRecord[1].interactable = true;
         Game.Play("0 1");
-        var stop = (BusStop)GameManager.instance.currentMissions.parkSpot[0];
+        var stop = (BusStop)GameManager.instance.currentMission.parkSpot[0];
         stop.AiSpawn.total = 1;
         stop.AiSpawn.passengers.RemoveRange(1, 2);
         Assert.Contains("objective=1/2", Game.Do("gas 2.5", "brake 0.1", "wait 3"));
