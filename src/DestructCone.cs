@@ -100,29 +100,29 @@ public class DestructCone : Destructible
     {
         // Flips rather than clears isUp; ResetIcon on completion sets it false anyway.
         isUp = !isUp;
-        tween = warningIcon.transform.DOMove(new Vector3(startPos.x, startPos.y, startPos.z), animMoveTime)
+        tween = warningIcon.transform.DOMove(startPos, animMoveTime)
          .SetEase(Ease.OutBounce)
          .OnComplete(ResetIcon)
            .OnStart(() => {
-               warningIcon.DOScale((0), (animMoveTime));
+               warningIcon.DOScale(0, animMoveTime);
            });
     }
 
     void MoveIcon()
     {
-        if (warningIcon != null && warningIcon != null)
+        if (warningIcon != null)
         {
             iconHolder.gameObject.SetActive(true);
             if (!isUp)
             {
-                tween = warningIcon.transform.DOMove(new Vector3(endPos.x, endPos.y, endPos.z), animMoveTime)
+                tween = warningIcon.transform.DOMove(endPos, animMoveTime)
               .SetEase(Ease.OutBounce)
               .OnStart(() =>
               {
 
                   isUp = true;
 
-                  warningIcon.DOScale(0.2f, (1));
+                  warningIcon.DOScale(0.2f, animMoveTime);
               })
               .OnUpdate(() =>
               {
