@@ -44,9 +44,9 @@ public class ObjectGenerator : MonoBehaviour
             {
                 DestroyImmediate(GameObject.Find("GeneratedPrimaryPrefabs"));
             }
-            GameObject generatedVar = new GameObject();
-            generatedVar.transform.name = "GeneratedPrimaryPrefabs";
-            GeneratePrefabs(generatedVar, isPrimary);
+            GameObject generated = new GameObject();
+            generated.transform.name = "GeneratedPrimaryPrefabs";
+            GeneratePrefabs(generated, isPrimary);
         }
         else
         {
@@ -54,9 +54,9 @@ public class ObjectGenerator : MonoBehaviour
             {
                 DestroyImmediate(GameObject.Find("GeneratedSecondaryPrefabs"));
             }
-            GameObject generatedVar = new GameObject();
-            generatedVar.transform.name = "GeneratedSecondaryPrefabs";
-            GeneratePrefabs(generatedVar, isPrimary);
+            GameObject generated = new GameObject();
+            generated.transform.name = "GeneratedSecondaryPrefabs";
+            GeneratePrefabs(generated, isPrimary);
         }
     }
 
@@ -65,25 +65,25 @@ public class ObjectGenerator : MonoBehaviour
         // Captures all active GameObjects once; prefabs spawned during the loop are not in this
         // array and are never matched again.
         GameObject[] gameObjects = FindObjectsOfType(typeof(GameObject)) as GameObject[];
-        GameObject gameObjectVar;
+        GameObject sceneObject;
 
-        foreach (var tagPrefabVar in tagPrefabs)
+        foreach (var tagPrefab in tagPrefabs)
         {
-            if (tagPrefabVar.isPrimaryObject == isPrimary)
+            if (tagPrefab.isPrimaryObject == isPrimary)
             {
                 for (int i = 0; i < gameObjects.Length; i++)
                 {
-                    gameObjectVar = gameObjects[i].gameObject;
+                    sceneObject = gameObjects[i];
 
-                    if (gameObjectVar.tag == tagPrefabVar.tag)
+                    if (sceneObject.tag == tagPrefab.tag)
                     {
                         // Random.Range with int bounds excludes the max, so any prefab in the list
                         // can be picked; an empty list throws here.
-                        var currentPrefab = Instantiate(tagPrefabVar.prefabs[Random.Range(0, tagPrefabVar.prefabs.Count)]);
-                        currentPrefab.transform.position = gameObjectVar.transform.position;
-                        currentPrefab.transform.rotation = gameObjectVar.transform.rotation;
+                        var currentPrefab = Instantiate(tagPrefab.prefabs[Random.Range(0, tagPrefab.prefabs.Count)]);
+                        currentPrefab.transform.position = sceneObject.transform.position;
+                        currentPrefab.transform.rotation = sceneObject.transform.rotation;
                         // Every tagged object must have a MeshRenderer, or this line throws.
-                        gameObjectVar.GetComponent<MeshRenderer>().enabled = false;
+                        sceneObject.GetComponent<MeshRenderer>().enabled = false;
                         currentPrefab.transform.parent = generatedPrefab.transform;
                     }
                 }
