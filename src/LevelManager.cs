@@ -78,7 +78,7 @@ public class LevelManager : Singleton<LevelManager>
 	public void CompleteMissionEasy(int level, int mission, float recordTime, float currentTime)
 	{
 		LevelMissions levelMissions = levelMissionsEasy[level];
-		Mission missions = levelMissions.missions[mission];
+		Mission completedMission = levelMissions.missions[mission];
 		List<LevelRecord.MissionRecord> missionsRecord = levelRecordsEasy[level].missionRecord;
 		LevelRecord.MissionRecord missionRecord = levelRecordsEasy[level].missionRecord[mission];
 		
@@ -103,11 +103,11 @@ public class LevelManager : Singleton<LevelManager>
 			missionRecord.record = recordTime;
 			// Time left over the mission's recordTime, times three, clamped to 0..3: 12 s of 16 s
 			// gives round(2.25) = 2.
-			missionRecord.starsScore = Mathf.Clamp(Mathf.RoundToInt((currentTime / missions.recordTime) * 3f), 0, 3);
+			missionRecord.starsScore = Mathf.Clamp(Mathf.RoundToInt((currentTime / completedMission.recordTime) * 3f), 0, 3);
 		}
 		// The next level unlocks only once the level's stars reach starsToComplete and every
 		// mission in it has been finished.
-		if(((float)levelMissions.starsToComplete - (float)GetTotalStars(level)) <= 0 && IsMissionCompleted(missionsRecord))
+		if(levelMissions.starsToComplete - GetTotalStars(level) <= 0 && IsMissionCompleted(missionsRecord))
 		{
 			
 			if(level + 1 < levelRecordsEasy.Count)
@@ -139,7 +139,7 @@ public class LevelManager : Singleton<LevelManager>
 	public void CompleteMissionHard(int level, int mission, float recordTime, float currentTime)
 	{
 		LevelMissions levelMissions = levelMissionsHard[level];
-		Mission missions = levelMissions.missions[mission];
+		Mission completedMission = levelMissions.missions[mission];
 		List<LevelRecord.MissionRecord> missionsRecord = levelRecordsHard[level].missionRecord;
 		LevelRecord.MissionRecord missionRecord = levelRecordsHard[level].missionRecord[mission];
 		
@@ -158,9 +158,9 @@ public class LevelManager : Singleton<LevelManager>
 		if(recordTime < missionRecord.record)
 		{
 			missionRecord.record = recordTime;
-			missionRecord.starsScore = Mathf.Clamp(Mathf.RoundToInt((currentTime / missions.recordTime) * 3f), 0, 3);
+			missionRecord.starsScore = Mathf.Clamp(Mathf.RoundToInt((currentTime / completedMission.recordTime) * 3f), 0, 3);
 		}
-		if(((float)levelMissions.starsToComplete - (float)GetTotalStars(level)) <= 0 && IsMissionCompleted(missionsRecord))
+		if(levelMissions.starsToComplete - GetTotalStars(level) <= 0 && IsMissionCompleted(missionsRecord))
 		{
 			
 			if(level + 1 < levelRecordsHard.Count)
